@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class PlayerBooster : MonoBehaviour {
+
+    [SerializeField]
+    private BikeControl _player;
+    private RigidbodyConstraints _constrains;
+
+    void Start () {
+		
+	}
+
+    void OnTriggerEnter(Collider cols)
+    {
+        if (GameManager.isPause) return;
+        // Only an active booster destroys obstacles; otherwise collision handling is left to other
+        // code.
+        if (!_player.boosterOn) return;
+        if (cols.CompareTag("Danger"))
+        {
+            // The blast spawns at the parent TrainMovement; a "Danger" collider without one throws
+            // here. The effect is removed after 2 s.
+            var ef = Instantiate(GameManager.Instance.blastEffect.gameObject, cols.transform.GetComponentInParent<TrainMovement>().transform.position, Quaternion.identity);
+            Destroy(ef, 2f);
+
+            if (cols.transform.GetComponentInParent<SnakeControler>())
+            {
+                var repelVector = (transform.position - cols.transform.position).normalized;
+                repelVector.x *= -1;
+                if (transform.position.x - cols.transform.position.x > 1)
+                {
+                    // Speed is zeroed before DestroyMe so the obstacle stops moving at once; both
+                    // branches do the same.
+                    cols.transform.GetComponentInParent<TrainMovement>()._speed = 0;
+                    cols.transform.GetComponentInParent<SnakeControler>().DestroyMe();
+                } else
+                {
+                    cols.transform.GetComponentInParent<TrainMovement>()._speed = 0;
+                    cols.transform.GetComponentInParent<SnakeControler>().DestroyMe();
+                }
+            }
+        }
+    }
+}
