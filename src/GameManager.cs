@@ -115,6 +115,7 @@ public class GameManager : MonoBehaviour {
             StartCoroutine(countDownSmall());
             helpUI.gameObject.SetActive(true);
             HelpActive = true;
+            PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
             _bikeControl.turningAllowed = false;
         }
         else if(_mode == GameMode.multiplay)
