@@ -469,9 +469,7 @@ public class TrainsCreator : MonoBehaviour
 
 
 
-        // Off a station the coin row starts at the advanced distanceToAdd. In the station branches
-        // it starts at player z plus trackLength, which is the train's own z rather than 30 beyond
-        // it.
+        // The coin row starts at the advanced distanceToAdd, 30 beyond the train, at a station too.
         if (!TrackCreator.Instance.IsStation)
         {
             xPosIndex = Random.Range(0, xPoses.Length);
@@ -494,7 +492,7 @@ public class TrainsCreator : MonoBehaviour
 
             for (int i = 0; i < 5; i++)
             {
-                coin = Instantiate(_coin, Vector3.forward * (_player.transform.position.z + trackLength), Quaternion.identity);
+                coin = Instantiate(_coin, Vector3.forward * distanceToAdd, Quaternion.identity);
                 coin.transform.position += Vector3.up * .8f;
 
                 coin.transform.position += Vector3.forward * (i * 4);
@@ -508,7 +506,7 @@ public class TrainsCreator : MonoBehaviour
 
             for (int i = 0; i < 5; i++)
             {
-                coin = Instantiate(_coin, Vector3.forward * (_player.transform.position.z + trackLength), Quaternion.identity);
+                coin = Instantiate(_coin, Vector3.forward * distanceToAdd, Quaternion.identity);
                 coin.transform.position += Vector3.up * .8f;
 
                 coin.transform.position += Vector3.forward * (i * 4);
@@ -522,7 +520,7 @@ public class TrainsCreator : MonoBehaviour
 
             for (int i = 0; i < 5; i++)
             {
-                coin = Instantiate(_coin, Vector3.forward * (_player.transform.position.z + trackLength), Quaternion.identity);
+                coin = Instantiate(_coin, Vector3.forward * distanceToAdd, Quaternion.identity);
                 coin.transform.position += Vector3.up * .8f;
 
                     coin.transform.position += Vector3.forward * (i * 4);

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,6 +20,7 @@ static class Scene
             PlayerPrefs.SetInt(GameEnums.helpShowed, 1);
         Random.InitState(1);
         GameManager.HelpActive = false;
+        GameManager.trainsMovable = true;
         GameManager._mode = mode;
         GameScene.Load();
         Engine.Frame();
@@ -25,4 +28,11 @@ static class Scene
     }
 
     public static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    /// <summary>The copies of a prefab that are in the scene.</summary>
+    public static Transform[] Placed(string prefab) =>
+        Object.FindObjectsOfType<Transform>().Where(t => t.name == prefab + "(Clone)").ToArray();
+
+    public static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 }
