@@ -20,6 +20,7 @@ public static class GameScene
 
         var bike = new GameObject("Bike_Main").AddComponent<BikeControl>();
         Add<PlayerBooster>(bike.gameObject, "_player", bike);
+        Add<JumpSliderControl>(new GameObject("SwipeArea"), "_bike", bike);
         var opponent = Add<BikeControl>(new GameObject("Bike_Opponent"), "_speed", 43f);
         var map = new GameObject("Map");
         var points = new[] { "Point1", "Point2" }.Select(n => new GameObject(n).AddComponent<RectTransform>()).ToArray();
