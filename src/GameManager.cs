@@ -179,6 +179,7 @@ public class GameManager : MonoBehaviour {
     public void SetNightMode()
     {
         changeToNight = true;
+        changeToDay = false;
         randomTheme = Random.Range(0, themeColors.Length); // only if you want random 
     }
     public void SetDayMode()

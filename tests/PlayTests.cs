@@ -128,6 +128,12 @@ public class PlayTests
         Assert.Equal(light.color, RenderSettings.skybox.GetColor("_Tint"));
 
         GameManager.Instance.SetDayMode();
+        Engine.Frame();
+        GameManager.Instance.SetNightMode();
+        Engine.Run(10);
+        Assert.Contains(light.color, themes);
+
+        GameManager.Instance.SetDayMode();
         Engine.Run(10);
         Assert.True(light.color == Color.white && RenderSettings.fogColor == Color.white);
     }
