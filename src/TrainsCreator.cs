@@ -266,29 +266,29 @@ public class TrainsCreator : MonoBehaviour
 
         int xPosIndex;
         distanceToAdd += 30;
-        var coin = Instantiate(_ramp, Vector3.forward * distanceToAdd, _ramp.transform.rotation);
-        coin.transform.position += Vector3.up * 1.47f;
+        var ramp = Instantiate(_ramp, Vector3.forward * distanceToAdd, _ramp.transform.rotation);
+        ramp.transform.position += Vector3.up * 1.47f;
         if (!TrackCreator.Instance.IsStation)
         {
             xPosIndex = Random.Range(0, xPoses.Length);
-            coin.transform.position += Vector3.right * xPoses[xPosIndex];
+            ramp.transform.position += Vector3.right * xPoses[xPosIndex];
 
         }
         else if (TrackCreator.Instance.trainPlaced == 0)
         {
 
             xPosIndex = Random.Range(0, xPosesStationsCenter.Length);
-            coin.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
+            ramp.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 1)
         {
             xPosIndex = Random.Range(0, xPosesStationsLeft.Length);
-            coin.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
+            ramp.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 2)
         {
             xPosIndex = Random.Range(0, xPosesStationsRight.Length);
-            coin.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
+            ramp.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
         }
         rampAdded = true;
     }
@@ -301,29 +301,29 @@ public class TrainsCreator : MonoBehaviour
         int xPosIndex;
 
         distanceToAdd += 30;
-        var coin = Instantiate(_fuel, Vector3.forward * distanceToAdd, _fuel.transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+        var fuel = Instantiate(_fuel, Vector3.forward * distanceToAdd, _fuel.transform.rotation);
+        fuel.transform.position += Vector3.up * .8f;
         if (!TrackCreator.Instance.IsStation)
         {
             xPosIndex = Random.Range(0, xPoses.Length);
-            coin.transform.position += Vector3.right * xPoses[xPosIndex];
+            fuel.transform.position += Vector3.right * xPoses[xPosIndex];
 
         }
         else if (TrackCreator.Instance.trainPlaced == 0)
         {
 
             xPosIndex = Random.Range(0, xPosesStationsCenter.Length);
-            coin.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
+            fuel.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 1)
         {
             xPosIndex = Random.Range(0, xPosesStationsLeft.Length);
-            coin.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
+            fuel.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 2)
         {
             xPosIndex = Random.Range(0, xPosesStationsRight.Length);
-            coin.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
+            fuel.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
         }
         fuelAdded = true;
     }
@@ -336,29 +336,29 @@ public class TrainsCreator : MonoBehaviour
         int xPosIndex;
 
         distanceToAdd += 30;
-        var coin = Instantiate(_booster, Vector3.forward * distanceToAdd, _booster.transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+        var booster = Instantiate(_booster, Vector3.forward * distanceToAdd, _booster.transform.rotation);
+        booster.transform.position += Vector3.up * .8f;
         if (!TrackCreator.Instance.IsStation)
         {
             xPosIndex = Random.Range(0, xPoses.Length);
-            coin.transform.position += Vector3.right * xPoses[xPosIndex];
+            booster.transform.position += Vector3.right * xPoses[xPosIndex];
 
         }
         else if (TrackCreator.Instance.trainPlaced == 0)
         {
 
             xPosIndex = Random.Range(0, xPosesStationsCenter.Length);
-            coin.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
+            booster.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 1)
         {
             xPosIndex = Random.Range(0, xPosesStationsLeft.Length);
-            coin.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
+            booster.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 2)
         {
             xPosIndex = Random.Range(0, xPosesStationsRight.Length);
-            coin.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
+            booster.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
         }
         // The booster methods set the same flag as AddFuel.
         fuelAdded = true;
@@ -372,29 +372,29 @@ public class TrainsCreator : MonoBehaviour
         int xPosIndex;
 
         distanceToAdd += 30;
-        var coin = Instantiate(_challengeBooster, Vector3.forward * distanceToAdd, _challengeBooster.transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+        var booster = Instantiate(_challengeBooster, Vector3.forward * distanceToAdd, _challengeBooster.transform.rotation);
+        booster.transform.position += Vector3.up * .8f;
         if (!TrackCreator.Instance.IsStation)
         {
             xPosIndex = Random.Range(0, xPoses.Length);
-            coin.transform.position += Vector3.right * xPoses[xPosIndex];
+            booster.transform.position += Vector3.right * xPoses[xPosIndex];
 
         }
         else if (TrackCreator.Instance.trainPlaced == 0)
         {
 
             xPosIndex = Random.Range(0, xPosesStationsCenter.Length);
-            coin.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
+            booster.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 1)
         {
             xPosIndex = Random.Range(0, xPosesStationsLeft.Length);
-            coin.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
+            booster.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 2)
         {
             xPosIndex = Random.Range(0, xPosesStationsRight.Length);
-            coin.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
+            booster.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
         }
         fuelAdded = true;
     }
@@ -407,8 +407,8 @@ public class TrainsCreator : MonoBehaviour
         int rand = Random.Range(0, _stoppages.Length);
       
             distanceToAdd += 30;
-        var coin = Instantiate(_stoppages[rand], Vector3.forward * distanceToAdd, _stoppages[rand].transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+        var stoppage = Instantiate(_stoppages[rand], Vector3.forward * distanceToAdd, _stoppages[rand].transform.rotation);
+        stoppage.transform.position += Vector3.up * .8f;
         // Stoppages are never placed at stations: the instance is created and then destroyed. Off
         // a station it keeps x 0, because the chosen lane index is not applied.
         if (!TrackCreator.Instance.IsStation)
@@ -418,7 +418,7 @@ public class TrainsCreator : MonoBehaviour
         }
         else
         {
-            Destroy(coin);
+            Destroy(stoppage);
             return;
         }
     }
@@ -431,29 +431,29 @@ public class TrainsCreator : MonoBehaviour
         int rand = Random.Range(0, _slideStops.Length);
 
         distanceToAdd += 30;
-        var coin = Instantiate(_slideStops[rand], Vector3.forward * distanceToAdd, _slideStops[rand].transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+        var slideStop = Instantiate(_slideStops[rand], Vector3.forward * distanceToAdd, _slideStops[rand].transform.rotation);
+        slideStop.transform.position += Vector3.up * .8f;
         if (!TrackCreator.Instance.IsStation)
         {
             xPosIndex = Random.Range(0, xPoses.Length);
-            coin.transform.position += Vector3.right * xPoses[xPosIndex];
+            slideStop.transform.position += Vector3.right * xPoses[xPosIndex];
 
         }
         else if (TrackCreator.Instance.trainPlaced == 0)
         {
 
             xPosIndex = Random.Range(0, xPosesStationsCenter.Length);
-            coin.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
+            slideStop.transform.position += Vector3.right * xPosesStationsCenter[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 1)
         {
             xPosIndex = Random.Range(0, xPosesStationsLeft.Length);
-            coin.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
+            slideStop.transform.position += Vector3.right * xPosesStationsLeft[xPosIndex];
         }
         else if (TrackCreator.Instance.trainPlaced == 2)
         {
             xPosIndex = Random.Range(0, xPosesStationsRight.Length);
-            coin.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
+            slideStop.transform.position += Vector3.right * xPosesStationsRight[xPosIndex];
         }
     }
     void CreateCoins()
@@ -549,24 +549,24 @@ public class TrainsCreator : MonoBehaviour
         var train = Instantiate(trainObjects[Random.Range(0, trainObjects.Length)], Vector3.forward * distanceToAdd, Quaternion.identity);
         train.transform.position += Vector3.up * 2;
 
-        var coin = Instantiate(_stoppages[0], Vector3.forward * (distanceToAdd-200), _stoppages[0].transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+        var item = Instantiate(_stoppages[0], Vector3.forward * (distanceToAdd-200), _stoppages[0].transform.rotation);
+        item.transform.position += Vector3.up * .8f;
 
-         coin = Instantiate(_slideStops[0], Vector3.forward * (distanceToAdd-130), _slideStops[0].transform.rotation);
-        coin.transform.position += Vector3.up * -.5f;
+         item = Instantiate(_slideStops[0], Vector3.forward * (distanceToAdd-130), _slideStops[0].transform.rotation);
+        item.transform.position += Vector3.up * -.5f;
         // Slide stops here are shifted to x -6 and lowered, unlike the lane-based placement in
         // AddSlideStop.
-        coin.transform.position += Vector3.right * -6;
+        item.transform.position += Vector3.right * -6;
 
-         coin = Instantiate(_stoppages[0], Vector3.forward * (distanceToAdd-90), _stoppages[0].transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
+         item = Instantiate(_stoppages[0], Vector3.forward * (distanceToAdd-90), _stoppages[0].transform.rotation);
+        item.transform.position += Vector3.up * .8f;
 
-         coin = Instantiate(_slideStops[0], Vector3.forward * (distanceToAdd-40), _slideStops[0].transform.rotation);
-        coin.transform.position += Vector3.up * -.5f;
-        coin.transform.position += Vector3.right * -6;
+         item = Instantiate(_slideStops[0], Vector3.forward * (distanceToAdd-40), _slideStops[0].transform.rotation);
+        item.transform.position += Vector3.up * -.5f;
+        item.transform.position += Vector3.right * -6;
 
-        coin = Instantiate(_coinHelp, Vector3.forward * distanceToAdd, _coin.transform.rotation);
-        coin.transform.position += Vector3.up * .8f;
-        coin.transform.position += Vector3.right * xPoses[2];
+        item = Instantiate(_coinHelp, Vector3.forward * distanceToAdd, _coin.transform.rotation);
+        item.transform.position += Vector3.up * .8f;
+        item.transform.position += Vector3.right * xPoses[2];
     }
 }
