@@ -288,8 +288,8 @@ public class GameManager : MonoBehaviour {
             if (color == Color.white)
                 changeToDay = false;
         }
-        // Distance is a fifth... no: world z scaled by 0.3 plus bonusDistance, e.g. z 1000 gives
-        // 300 before any bonus.
+        // Distance is world z scaled by 0.3 plus bonusDistance, e.g. z 1000 gives 300 before any
+        // bonus.
         distance = Mathf.RoundToInt(_player.transform.position.z * 0.3f) + bonusDistance;
         // Runs every unpaused frame, so while distance stays on a multiple of 500 (including 0 at
         // the start) the banner text is set again each frame.
@@ -320,16 +320,16 @@ public class GameManager : MonoBehaviour {
                 UIHandler.Instance.textfields[6].text = "Distance: " + distance + " Meters";
             }
 
-            Vector3 v1 = _point1.localPosition;
-            Vector3 v2 = _point2.localPosition;
+            Vector3 playerPoint = _point1.localPosition;
+            Vector3 oppPoint = _point2.localPosition;
 
             // Maps progress onto a bar from -300 to 300; integer maths, so with target 800 and
             // distance 400 this gives 600*400/800-300 = 0.
-            v1.x = 600 * distance / targetDistances[distanceIndex] - 300;
-            v2.x = 600 * oppDistance / targetDistances[distanceIndex] - 300;
+            playerPoint.x = 600 * distance / targetDistances[distanceIndex] - 300;
+            oppPoint.x = 600 * oppDistance / targetDistances[distanceIndex] - 300;
 
-            _point1.localPosition = v1;
-            _point2.localPosition = v2;
+            _point1.localPosition = playerPoint;
+            _point2.localPosition = oppPoint;
 
             // The bike that is further ahead drives train spawning, so obstacles keep appearing in
             // front of whichever rider leads.
@@ -377,15 +377,15 @@ public class GameManager : MonoBehaviour {
         Instance._bikeControl.StopBike();
         
     }
-    IEnumerator MultiPlayerReset(BikeControl _object)
+    IEnumerator MultiPlayerReset(BikeControl bike)
     {
-        Debug.LogError("MultiPlayerReset" + _object.name);
-        if(_object.name.Contains("Bike_Main"))
+        Debug.LogError("MultiPlayerReset" + bike.name);
+        if(bike.name.Contains("Bike_Main"))
         {
             resetTxt.text = "PLAYER RESETTING";
         }
         yield return new WaitForSeconds(4);
-        _object.ResetBike();
+        bike.ResetBike();
         resetTxt.text = string.Empty;
     }
 
@@ -428,7 +428,7 @@ public class GameManager : MonoBehaviour {
         });
     }
 
-    private static AdManager.RewardVideoCallback rr;
+    private static AdManager.RewardVideoCallback rewardVideoCallback;
 
     #endregion
 }

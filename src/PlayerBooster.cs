@@ -20,8 +20,8 @@ public class PlayerBooster : MonoBehaviour {
         {
             // The blast spawns at the parent TrainMovement; a "Danger" collider without one throws
             // here. The effect is removed after 2 s.
-            var ef = Instantiate(GameManager.Instance.blastEffect.gameObject, cols.transform.GetComponentInParent<TrainMovement>().transform.position, Quaternion.identity);
-            Destroy(ef, 2f);
+            var blast = Instantiate(GameManager.Instance.blastEffect.gameObject, cols.transform.GetComponentInParent<TrainMovement>().transform.position, Quaternion.identity);
+            Destroy(blast, 2f);
 
             if (cols.transform.GetComponentInParent<SnakeControler>())
             {
