@@ -25,8 +25,6 @@ public class PlayerBooster : MonoBehaviour {
 
             if (cols.transform.GetComponentInParent<SnakeControler>())
             {
-                var repelVector = (transform.position - cols.transform.position).normalized;
-                repelVector.x *= -1;
                 if (transform.position.x - cols.transform.position.x > 1)
                 {
                     // Speed is zeroed before DestroyMe so the obstacle stops moving at once; both
